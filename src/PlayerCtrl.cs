@@ -224,13 +224,13 @@ public class PlayerCtrl : MonoBehaviour
         if (Input.GetKey(KeyCode.Space) || joyButton.pressed)
         {
             // While jump is held after a jump and the player still moves away from the ground,
-            // AdditiveJumpVelocity per second is taken off that speed. The sign is flipped under
+            // AdditiveJumpVelocity per second is added to that speed. The sign is flipped under
             // AntiGravity.
             if (continuousJumpKey && !isGrounded)
             {
                 if (CamCtrl.AntiGravity ? velocity.y < 0f : velocity.y > 0f)
                 {
-                    velocity.y -= AdditiveJumpVelocity * (CamCtrl.AntiGravity ? -1 : 1) * Time.deltaTime;
+                    velocity.y += AdditiveJumpVelocity * (CamCtrl.AntiGravity ? -1 : 1) * Time.deltaTime;
                 }
             }
         }
@@ -396,7 +396,7 @@ public class PlayerCtrl : MonoBehaviour
                     }
                     break;
                 case CamCtrl.ViewPosition.back:
-                    if (tempViewPos == CamCtrl.ViewPosition.front)
+                    if (tempViewPos == CamCtrl.ViewPosition.up)
                     {
                         outermostValue = Mathf.NegativeInfinity;
                         foreach (Transform block in groundDetector.currentCollidingBlocks)
@@ -408,7 +408,7 @@ public class PlayerCtrl : MonoBehaviour
                             }
                         }
                     }
-                    else if (tempViewPos == CamCtrl.ViewPosition.back)
+                    else if (tempViewPos == CamCtrl.ViewPosition.down)
                     {
                         outermostValue = Mathf.Infinity;
                         foreach (Transform block in groundDetector.currentCollidingBlocks)

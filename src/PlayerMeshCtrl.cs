@@ -13,6 +13,7 @@ public class PlayerMeshCtrl : MonoBehaviour
     void Start()
     {
         player = GameObject.Find("Player").GetComponent<Transform>();
+        rb = GetComponent<Rigidbody>();
     }
 
     void Update()
