@@ -18,6 +18,8 @@ namespace UnityEngine.UI
 
 namespace UnityEngine.SceneManagement
 {
+    public enum LoadSceneMode { Single }
+
     public struct Scene
     {
         public int buildIndex { get; internal set; }
@@ -32,6 +34,11 @@ namespace UnityEngine.SceneManagement
         public static void Register(int buildIndex, Action build) => scenes[buildIndex] = build;
 
         public static Scene GetActiveScene() => new Scene { buildIndex = activeIndex };
+
+        /// <summary>Told after a scene's Awakes and before its Starts.</summary>
+        public static event Action<Scene, LoadSceneMode> sceneLoaded;
+
+        internal static void Loaded() => sceneLoaded?.Invoke(GetActiveScene(), LoadSceneMode.Single);
 
         /// <summary>
         /// Removes every object of the old scene, builds the new one and calls Awake on its
