@@ -1,73 +1,239 @@
+using System.Linq;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
+using static Game;
 
-// The engine state and the scripts' statics are global, as in Unity.
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
-
+/// <summary>The player on stage 0: moving, jumping, dying, gravity, alignment and what follows it.</summary>
 public class PlayerTests
 {
-    /// <summary>
-    /// The least of a stage that PlayerCtrl runs in: the rig, the player with its probes, the
-    /// Sphere, the touch controls and one ground block half a unit under the player.
-    /// </summary>
-    static void BuildScene()
+    [Fact]
+    public void WalkingRightStopsAtTheWall()
     {
-        Joystick joystick = new GameObject("FixedJoystick").AddComponent<Joystick>();
-        new GameObject("JumpButton").AddComponent<JoyButton>();
-        new GameObject("CamRotation").AddComponent<CamCtrl>().camJoystick = joystick;
+        Stage();
+        Hold(KeyCode.RightArrow, 30);
+        Assert.True(Player.transform.position.x > 1f);
 
-        GameObject player = new GameObject("Player") { tag = "PLAYER" };
-        player.transform.position = new Vector3(0f, 1.5f, -49.5f);
-        player.AddComponent<PlayerCtrl>().joystick = joystick;
-        player.AddComponent<PlayerController>();
-        player.AddComponent<BoxCollider>();
-        player.AddComponent<Rigidbody>();
-        player.AddComponent<MeshRenderer>();
-        Child(player, "GroundDetector", new Vector3(0f, -0.5f, 0f)).gameObject.AddComponent<GroundDetector>();
-        Child(player, "DiagonalCollider", Vector3.zero).gameObject.AddComponent<DiagonalCollider>();
+        Input.SetKey(KeyCode.RightArrow, true);
+        Frames(60);
+        float stopped = Player.transform.position.x;
+        // A blocked frame zeroes x, so the next one moves nothing and tests no side.
+        bool blocked = false;
+        for (int i = 0; i < 2; i++)
+        {
+            Frames(1);
+            blocked |= Player.GetComponent<PlayerController>().collisions.right;
+        }
+        Input.SetKey(KeyCode.RightArrow, false);
 
-        GameObject sphere = new GameObject("Sphere");
-        sphere.AddComponent<SphereCtrl>();
-        sphere.AddComponent<MeshRenderer>();
-
-        GameObject block = new GameObject("Block") { tag = "GROUND" };
-        block.transform.position = new Vector3(0f, 0f, -49.5f);
-        block.AddComponent<AlignBlockCollider>();
-        Child(block, "X", Vector3.zero, 8);
-        Child(block, "Y", Vector3.zero, 8);
-        Child(block, "Z", Vector3.zero, 8);
+        Assert.InRange(stopped, 1.95f, 2f);
+        Assert.Equal(stopped, Player.transform.position.x, 3);
+        Assert.True(blocked);
     }
 
-    static BoxCollider Child(GameObject parent, string name, Vector3 localPosition, int layer = 0)
+    /// <summary>The highest point of a jump whose key is held for the given frames.</summary>
+    static float Jump(int heldFrames)
     {
-        GameObject child = new GameObject(name) { layer = layer };
-        child.transform.parent = parent.transform;
-        child.transform.localPosition = localPosition;
-        BoxCollider collider = child.AddComponent<BoxCollider>();
-        collider.isTrigger = layer == 0;
-        return collider;
-    }
-
-    static void Frames(int count)
-    {
-        for (int i = 0; i < count; i++) Engine.Frame(1f / 60f);
+        float top = 0f;
+        Input.SetKey(KeyCode.Space, true);
+        for (int i = 0; i < 240; i++)
+        {
+            if (i == heldFrames) Input.SetKey(KeyCode.Space, false);
+            Frames(1);
+            top = System.Math.Max(top, Player.transform.position.y);
+        }
+        return top;
     }
 
     [Fact]
-    public void PlayerFallsOntoTheGroundAndStays()
+    public void JumpingRisesAndLandsAndHoldingRisesHigher()
     {
-        SceneManager.Register(100, BuildScene);
-        SceneManager.LoadScene(100);
-        Transform player = GameObject.Find("Player").transform;
+        Stage();
+        float tapped = Jump(1);
+        Assert.InRange(Player.transform.position.y, 1f, 1.02f);
+        Assert.True(Player.isGrounded);
+        float held = Jump(60);
 
-        Frames(60);
-        float landed = player.position.y;
-        Frames(60);
+        Assert.InRange(tapped, 5f, 6.5f);
+        Assert.True(held > tapped + 1f);
+        Assert.InRange(Player.transform.position.y, 1f, 1.02f);
+    }
 
-        Assert.InRange(landed, 1f, 1.05f);
-        Assert.Equal(landed, player.position.y);
-        Assert.True(player.GetComponent<PlayerController>().collisions.below);
-        Assert.True(player.GetComponent<PlayerCtrl>().isActive);
+    [Fact]
+    public void FallingBelowTheStageDisablesThePlayerAndReloadsASecondLater()
+    {
+        Stage();
+        PlayerCtrl dead = Player;
+        Input.SetKey(KeyCode.RightArrow, true);
+        Input.SetKey(KeyCode.Space, true);
+        for (int i = 0; i < 600 && dead.isActive; i++) Frames(1);
+        Input.SetKey(KeyCode.RightArrow, false);
+        Input.SetKey(KeyCode.Space, false);
+
+        Assert.False(dead.isActive);
+        Assert.True(dead.transform.position.y < 0f);
+        Assert.NotNull(GameObject.Find("DeathParticle(Clone)"));
+        Assert.False(dead.GetComponent<MeshRenderer>().enabled);
+        Assert.False(Get<MeshRenderer>("Sphere").enabled);
+        Frames(50);
+        Assert.Same(dead, Player);
+        Frames(15);
+        Assert.NotSame(dead, Player);
+        Assert.True(Player.isActive);
+        Assert.Equal(new Vector3(0f, 1f, -49.5f), Player.transform.position);
+    }
+
+    [Fact]
+    public void TheSpineKillsUnlessTheStageIsCleared()
+    {
+        Stage();
+        Place(-7f, 1f);
+        Hold(KeyCode.LeftArrow, 40);
+        Assert.False(Player.isActive);
+        Assert.True(Player.transform.position.y > 0f);
+
+        Stage();
+        GameManager.stageClear = true;
+        Place(-7f, 1f);
+        Hold(KeyCode.LeftArrow, 40);
+        Assert.True(Player.isActive);
+        Assert.Null(GameObject.Find("DeathParticle(Clone)"));
+    }
+
+    [Fact]
+    public void TheGravityTriggerReversesGravityAndThePlayerFallsUpward()
+    {
+        Stage();
+        // Nothing in the stage sets the upper boundary, so the stage puts it above the trigger here.
+        GameManager.mapBoundaryAbove = 30f;
+        CamCtrl camCtrl = Get<CamCtrl>("CamRotation");
+        GroundDetector groundDetector = Get<GroundDetector>("GroundDetector");
+        Place(-4f, 1f);
+        Input.SetKey(KeyCode.Space, true);
+        for (int i = 0; i < 60 && !CamCtrl.AntiGravity; i++) Frames(1);
+        Input.SetKey(KeyCode.Space, false);
+
+        Assert.True(CamCtrl.AntiGravity);
+        Assert.Equal(-3f, camCtrl.gravityOffset.y);
+        Assert.Equal(-1f, camCtrl.transform.up.y, 3);
+        Frames(1);
+        Assert.Null(GameObject.Find("GravityTrigger"));
+        Assert.Empty(camCtrl.gravityTriggers);
+        Assert.DoesNotContain(groundDetector.currentCollidingBlocks, block => block.name == "GravityTrigger");
+        float y = Player.transform.position.y;
+        Frames(30);
+        Assert.True(Player.transform.position.y > y + 1f);
+        Assert.True(Player.isActive);
+    }
+
+    [Fact]
+    public void UnderReversedGravityAboveTheUpperBoundaryThePlayerDiesAndTheReloadResetsTheStatics()
+    {
+        Stage();
+        Place(-2f, 1f);
+        Frames(1);
+        Assert.Equal(1, GameManager.currentObjectiveCount);
+        Place(-4f, 3.5f);
+        Frames(1);
+        Assert.True(CamCtrl.AntiGravity);
+        Assert.False(Player.isActive);
+
+        Frames(65);
+        Assert.Equal(2, GameManager.currentObjectiveCount);
+        Assert.False(CamCtrl.AntiGravity);
+        Assert.Equal(3f, Get<CamCtrl>("CamRotation").gravityOffset.y);
+        Assert.True(Player.isActive);
+    }
+
+    /// <summary>Coming onto a face, the player goes one unit above the outermost detected block.</summary>
+    [Theory]
+    [InlineData(CamCtrl.ViewPosition.front, CamCtrl.ViewPosition.up, -2f, 4f)]
+    [InlineData(CamCtrl.ViewPosition.front, CamCtrl.ViewPosition.down, -7f, 0f)]
+    [InlineData(CamCtrl.ViewPosition.front, CamCtrl.ViewPosition.right, 3f, 2f)]
+    [InlineData(CamCtrl.ViewPosition.front, CamCtrl.ViewPosition.left, -7f, 0f)]
+    [InlineData(CamCtrl.ViewPosition.back, CamCtrl.ViewPosition.up, -2f, 4f)]
+    [InlineData(CamCtrl.ViewPosition.back, CamCtrl.ViewPosition.down, -7f, 0f)]
+    public void AlignPlayerPositionPicksTheOutermostBlockFromThePreviousFace(CamCtrl.ViewPosition view, CamCtrl.ViewPosition previous, float x, float y)
+    {
+        Stage();
+        Transform[] blocks = Object.FindObjectsOfType<MapObjectProperties>().Select(block => block.transform).ToArray();
+        Transform At(float bx, float by) => blocks.First(block => block.position.Equals(new Vector3(bx, by, 0f)));
+        GroundDetector groundDetector = Get<GroundDetector>("GroundDetector");
+        groundDetector.currentCollidingBlocks.Clear();
+        groundDetector.currentCollidingBlocks.AddRange(new[] { At(-2f, 1f), At(3f, 2f), At(-7f, 0f), At(-2f, 4f) });
+        CamCtrl.currentViewPosition = view;
+        CamCtrl.previousViewPosition = previous;
+
+        Player.AlignPlayerPosition();
+
+        Assert.Equal(new Vector3(x, y + 1f, 0f), Player.transform.position);
+    }
+
+    [Fact]
+    public void TheSphereAndTheMeshFollowThePlayer()
+    {
+        Stage();
+        Transform player = Player.transform, sphere = Find("Sphere").transform, mesh = Find("PlayerMesh").transform;
+        Input.SetKey(KeyCode.RightArrow, true);
+        for (int i = 0; i < 30; i++)
+        {
+            Frames(1);
+            Assert.True(Gap(sphere, player) <= 0.18f);
+            Assert.Equal(player.position, mesh.position);
+        }
+        Input.SetKey(KeyCode.RightArrow, false);
+        Stage();
+        player = Player.transform;
+        sphere = Find("Sphere").transform;
+        Rigidbody meshBody = Get<Rigidbody>("PlayerMesh");
+
+        TouchViewTrigger();
+        Assert.False(Get<SphereCtrl>("Sphere").clampFlag);
+        Assert.Equal(RigidbodyConstraints.FreezeRotation, meshBody.constraints);
+        Frames(40);
+        Assert.True(Gap(sphere, player) > 0.5f);
+        Frames(120);
+        Assert.True(Get<SphereCtrl>("Sphere").clampFlag);
+        Assert.True(Gap(sphere, player) <= 0.18f);
+        Assert.Equal(RigidbodyConstraints.FreezeRotationY, meshBody.constraints);
+    }
+
+    [Fact]
+    public void TheRigFollowsThePlayerAndTheCameraJoystickLooksAround()
+    {
+        Stage();
+        Transform rig = Find("CamRotation").transform;
+        Hold(KeyCode.RightArrow, 20);
+        Assert.Equal(Player.transform.position + new Vector3(0f, 3f, 0f), rig.position);
+
+        UnityEngine.EventSystems.ExecuteEvents.Pointer(Find("CamJoystick"), "down", new Vector2(2240f, 200f));
+        Frames(1);
+        Assert.Equal(Player.transform.position + new Vector3(5f, 3f, 0f), rig.position);
+        UnityEngine.EventSystems.ExecuteEvents.Pointer(Find("CamJoystick"), "up", new Vector2(2240f, 200f));
+
+        Stage();
+        rig = Find("CamRotation").transform;
+        TouchViewTrigger();
+        Frames(180);
+        Assert.Equal(Player.transform.position, rig.position);
+    }
+
+    [Fact]
+    public void TheProbesReportGroundContact()
+    {
+        Stage();
+        // With PlayerCtrl off, nothing else sets isGrounded or clears the collision flags.
+        Player.enabled = false;
+        Player.isGrounded = false;
+        Place(0f, 3f);
+        Frames(1);
+        Place(0f, 1f);
+        Frames(1);
+        Assert.True(Player.isGrounded);
+
+        PlayerController controller = Get<PlayerController>("Player");
+        Place(0f, 0.4f);
+        Frames(1);
+        Assert.True(controller.collisions.left && controller.collisions.right && controller.collisions.front
+                    && controller.collisions.back && controller.collisions.above && controller.collisions.below);
     }
 }
