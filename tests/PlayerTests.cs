@@ -1,5 +1,6 @@
 using System.Linq;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using Xunit;
 using static Game;
 
@@ -205,10 +206,10 @@ public class PlayerTests
         Hold(KeyCode.RightArrow, 20);
         Assert.Equal(Player.transform.position + new Vector3(0f, 3f, 0f), rig.position);
 
-        UnityEngine.EventSystems.ExecuteEvents.Pointer(Find("CamJoystick"), "down", new Vector2(2240f, 200f));
+        ExecuteEvents.Pointer(Find("CamJoystick"), "down", new Vector2(2240f, 200f));
         Frames(1);
         Assert.Equal(Player.transform.position + new Vector3(5f, 3f, 0f), rig.position);
-        UnityEngine.EventSystems.ExecuteEvents.Pointer(Find("CamJoystick"), "up", new Vector2(2240f, 200f));
+        ExecuteEvents.Pointer(Find("CamJoystick"), "up", new Vector2(2240f, 200f));
 
         Stage();
         rig = Find("CamRotation").transform;

@@ -145,7 +145,6 @@ namespace UnityEngine
         public Vector3 right => rotation * Vector3.right;
         public Vector3 forward => rotation * Vector3.forward;
 
-        public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
 
         /// <summary>Moves along the local axes.</summary>

@@ -51,7 +51,6 @@ namespace UnityEngine
     public struct RaycastHit
     {
         public float distance;
-        public Vector3 point;
         public Collider collider;
         public Transform transform => collider.transform;
     }
@@ -85,7 +84,7 @@ namespace UnityEngine
                 if ((layerMask & (1 << collider.gameObject.layer)) == 0) continue;
                 if (Enter(collider.bounds, origin, dir, out float distance) && distance <= maxDistance && (!found || distance < hitInfo.distance))
                 {
-                    hitInfo = new RaycastHit { distance = distance, point = origin + dir * distance, collider = collider };
+                    hitInfo = new RaycastHit { distance = distance, collider = collider };
                     found = true;
                 }
             }
