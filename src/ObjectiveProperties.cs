@@ -20,13 +20,12 @@ public class ObjectiveProperties : MonoBehaviour
 
     public void ActivateObjective()
     {
-        GameManager.currentObjectiveCount--;
-        GameObject.Find("GameManager").GetComponent<GameManager>().UpdateObjectiveCount();
-
-        // The count drops even on a repeat call, but only the first call may clear the stage or
-        // destroy the object.
+        // Only the first call may lower the count, clear the stage or destroy the object.
         if (isActive)
         {
+            GameManager.currentObjectiveCount--;
+            GameObject.Find("GameManager").GetComponent<GameManager>().UpdateObjectiveCount();
+
             if (GameManager.currentObjectiveCount <= 0)
             {
                 GameManager.stageClear = true;

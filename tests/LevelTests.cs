@@ -30,6 +30,11 @@ public class LevelTests
         Assert.False(Find("ClearUI").activeSelf);
         Frames(6);
         Assert.True(Find("ClearUI").activeSelf);
+        // The player falls back through the hidden last objective, which counts only once.
+        Frames(90);
+        Assert.True(Player.isGrounded);
+        Assert.Equal("0 Remaining", Get<Text>("ObjectiveCounter").text);
+        Assert.Equal(0, GameManager.currentObjectiveCount);
     }
 
     [Fact]
