@@ -164,7 +164,7 @@ public static class Scenes
         GameObject sign = new GameObject("Sign");
         sign.transform.parent = viewTrigger.transform;
         sign.transform.localPosition = Vector3.zero;
-        sign.AddComponent<MeshRenderer>();
+        sign.AddComponent<MeshRenderer>().material.mainTexture = view.Up_Available;
 
         GameObject fragile = MapObject("Fragile", "GROUND", 14, -4f, 0f, 0f);
         fragile.GetComponent<MapObjectProperties>().CheckVisibleViewPosition(CamCtrl.ViewPosition.front);

@@ -135,6 +135,7 @@ public class LevelTests
     public void AViewTriggersStateFollowsGravityAndTheView()
     {
         Stage();
+        Assert.Equal("Up_Available", Texture("Sign").name);
         ViewTriggerProperties trigger = Get<ViewTriggerProperties>("ViewTrigger");
         (string, bool) State(string tag, bool antiGravity, CamCtrl.ViewPosition view)
         {
