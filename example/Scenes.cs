@@ -114,8 +114,9 @@ public static class Scenes
 
     /// <summary>
     /// Stage 0 on the front face, seen along z: a floor at y 0 from x -7 to 2 holding the view
-    /// trigger at x -6 and the fragile block at x -4, a wall at x 3, the spine in the floor's row
-    /// at x -8, the objectives at (-2, 1) and (-2, 4) and the gravity trigger at (-4, 4). Behind
+    /// trigger at x -6 and the fragile block at x -4, a wall at x 3, a ceiling at y 8 from x -5 to
+    /// -3, the spine in the floor's row at x -8, the objectives at (-2, 1) and (-2, 4) and the
+    /// gravity trigger at (-4, 4), under which the reversed player comes to rest at y 7. Behind
     /// the fragile block stands a hidden block, and behind the view trigger the top face's blocks.
     /// </summary>
     static void Level()
@@ -124,6 +125,8 @@ public static class Scenes
             if (x != -6 && x != -4) Ground("Floor", x, 0f, 0f, true, false);
         Ground("Wall", 3f, 1f, 0f, true, false);
         Ground("Wall", 3f, 2f, 0f, true, false);
+        for (int x = -5; x <= -3; x++)
+            Ground("Ceiling", x, 8f, 0f, true, false);
         Ground("Hidden", -4f, 0f, 5f, false, false);
         Ground("Top", -6f, 0f, 1f, false, true);
         Ground("Top", -6f, 0f, 2f, false, true);

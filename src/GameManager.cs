@@ -37,6 +37,14 @@ public class GameManager : MonoBehaviour
         // This runs in Start rather than Awake, so the counter text reflects any objective counts
         // that were added during other objects' Awake calls.
         UpdateObjectiveCount();
+
+        // The boundaries reach out from 0 to the lowest and the highest ground block of the stage.
+        foreach (GameObject ground in GameObject.FindGameObjectsWithTag("GROUND"))
+        {
+            float y = ground.transform.position.y;
+            if (y < mapBoundaryBelow) mapBoundaryBelow = y;
+            if (y > mapBoundaryAbove) mapBoundaryAbove = y;
+        }
     }
 
     /// <summary>

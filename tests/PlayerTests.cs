@@ -100,43 +100,48 @@ public class PlayerTests
         Assert.Null(GameObject.Find("DeathParticle(Clone)"));
     }
 
-    [Fact]
-    public void TheGravityTriggerReversesGravityAndThePlayerFallsUpward()
+    /// <summary>Jumps from the fragile block into the gravity trigger and rises to rest under the ceiling.</summary>
+    static void RiseToTheCeiling()
     {
-        Stage();
-        // Nothing in the stage sets the upper boundary, so the stage puts it above the trigger here.
-        GameManager.mapBoundaryAbove = 30f;
-        CamCtrl camCtrl = Get<CamCtrl>("CamRotation");
-        GroundDetector groundDetector = Get<GroundDetector>("GroundDetector");
         Place(-4f, 1f);
         Input.SetKey(KeyCode.Space, true);
         for (int i = 0; i < 60 && !CamCtrl.AntiGravity; i++) Frames(1);
         Input.SetKey(KeyCode.Space, false);
+        Frames(120);
+    }
+
+    [Fact]
+    public void TheGravityTriggerReversesGravityAndThePlayerFallsUpToTheCeiling()
+    {
+        Stage();
+        CamCtrl camCtrl = Get<CamCtrl>("CamRotation");
+        RiseToTheCeiling();
 
         Assert.True(CamCtrl.AntiGravity);
         Assert.Equal(-3f, camCtrl.gravityOffset.y);
         Assert.Equal(-1f, camCtrl.transform.up.y, 3);
-        Frames(1);
         Assert.Null(GameObject.Find("GravityTrigger"));
         Assert.Empty(camCtrl.gravityTriggers);
-        Assert.DoesNotContain(groundDetector.currentCollidingBlocks, block => block.name == "GravityTrigger");
-        float y = Player.transform.position.y;
-        Frames(30);
-        Assert.True(Player.transform.position.y > y + 1f);
+        Assert.DoesNotContain(Get<GroundDetector>("GroundDetector").currentCollidingBlocks, block => block.name == "GravityTrigger");
+        Assert.Equal(7f, Player.transform.position.y, 2);
+        Assert.True(Player.isGrounded);
         Assert.True(Player.isActive);
     }
 
     [Fact]
-    public void UnderReversedGravityAboveTheUpperBoundaryThePlayerDiesAndTheReloadResetsTheStatics()
+    public void UnderReversedGravityRisingPastTheHighestBlockKillsAndTheReloadResetsTheStatics()
     {
         Stage();
         Place(-2f, 1f);
         Frames(1);
         Assert.Equal(1, GameManager.currentObjectiveCount);
-        Place(-4f, 3.5f);
-        Frames(1);
-        Assert.True(CamCtrl.AntiGravity);
-        Assert.False(Player.isActive);
+        RiseToTheCeiling();
+        PlayerCtrl dead = Player;
+        Input.SetKey(KeyCode.RightArrow, true);
+        for (int i = 0; i < 120 && dead.isActive; i++) Frames(1);
+        Input.SetKey(KeyCode.RightArrow, false);
+        Assert.False(dead.isActive);
+        Assert.True(dead.transform.position.y > 8f);
 
         Frames(65);
         Assert.Equal(2, GameManager.currentObjectiveCount);

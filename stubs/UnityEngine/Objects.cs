@@ -86,6 +86,9 @@ namespace UnityEngine
 
         public static GameObject FindGameObjectWithTag(string tag) =>
             Engine.objects.FirstOrDefault(g => g.activeInHierarchy && g.tag == tag);
+
+        public static GameObject[] FindGameObjectsWithTag(string tag) =>
+            Engine.objects.Where(g => g.activeInHierarchy && g.tag == tag).ToArray();
     }
 
     public class Component : Object
