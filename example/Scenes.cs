@@ -45,8 +45,6 @@ public static class Scenes
 
     static void Stage0()
     {
-        // GameManager comes first: its Awake zeroes the count that each objective's Awake raises.
-        new GameObject("GameManager").AddComponent<GameManager>().ClearUI = Inactive("ClearUI");
         new GameObject("ObjectiveCounter").AddComponent<Text>();
 
         // The touch controls stand at screen points.
@@ -145,6 +143,9 @@ public static class Scenes
 
         Objective("ObjectiveA", -2f, 1f);
         Objective("ObjectiveB", -2f, 4f);
+        // Placed after the objectives; its execution order still runs its Awake, which zeroes the
+        // count, before theirs, which raise it.
+        new GameObject("GameManager").AddComponent<GameManager>().ClearUI = Inactive("ClearUI");
 
         GameObject gravity = new GameObject("GravityTrigger") { tag = "GRAVITYTRIGGER" };
         gravity.transform.position = new Vector3(-4f, 4f, 0f);

@@ -5,6 +5,7 @@ using System.Collections;
 /// <summary>
 ///  게임의 주요 변수들을 관리한다.
 /// </summary>
+[DefaultExecutionOrder(-1)] // Its Awake zeroes the objective count before the objectives' Awakes raise it.
 public class GameManager : MonoBehaviour
 {
     public static int GameMode = 0; //0은 홈 화면, 1 이상은 인게임
