@@ -162,7 +162,7 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Field)]
     public class HideInInspector : Attribute { }
 
-    /// <summary>Scripts of a lower order get each message before the others, Awake included.</summary>
+    /// <summary>Scripts of a lower order wake before the others.</summary>
     [AttributeUsage(AttributeTargets.Class)]
     public class DefaultExecutionOrder : Attribute
     {
