@@ -156,13 +156,13 @@ public class FragileBlockProperties : MonoBehaviour
     /// <param name="childIndex"></param>
     private void AlignCollider(Transform mapObjectTr, int childIndex, CamCtrl.ViewPosition viewPosition)
     {
-        BoxCollider tempBollider = mapObjectTr.GetChild(childIndex).GetComponent<BoxCollider>();
+        BoxCollider tempCollider = mapObjectTr.GetChild(childIndex).GetComponent<BoxCollider>();
         mapObjectTr.GetComponent<MapObjectProperties>().CheckVisibleViewPosition(viewPosition); //보이는 시점 체크
         // This edits the component on the block that was hit. The size and center written back
         // below go to the same component.
-        SetColliderProperties(ref tempBollider, viewPosition);
-        mapObjectTr.GetChild(childIndex).GetComponent<BoxCollider>().size = tempBollider.size; //수정 사항 반영
-        mapObjectTr.GetChild(childIndex).GetComponent<BoxCollider>().center = tempBollider.center; //수정 사항 반영
+        SetColliderProperties(ref tempCollider, viewPosition);
+        mapObjectTr.GetChild(childIndex).GetComponent<BoxCollider>().size = tempCollider.size; //수정 사항 반영
+        mapObjectTr.GetChild(childIndex).GetComponent<BoxCollider>().center = tempCollider.center; //수정 사항 반영
 
         //상, 하 방향 부모 콜라이더는 각각 측면 방향에 콜라이더가 추가로 있다.
         if (mapObjectTr.tag == "UPWARDVIEWTRIGGER" || mapObjectTr.tag == "DOWNWARDVIEWTRIGGER")
@@ -173,19 +173,19 @@ public class FragileBlockProperties : MonoBehaviour
                 // On view-trigger blocks, children 3 to 5 mirror the X, Y and Z colliders at
                 // index+3. An upward trigger skips the down view, and a downward trigger skips the
                 // up view.
-                tempBollider = mapObjectTr.GetChild(childIndex + 3).GetComponent<BoxCollider>();
-                SetColliderProperties(ref tempBollider, viewPosition);
-                mapObjectTr.GetChild(childIndex + 3).GetComponent<BoxCollider>().size = tempBollider.size; //수정 사항 반영
-                mapObjectTr.GetChild(childIndex + 3).GetComponent<BoxCollider>().center = tempBollider.center; //수정 사항 반영
+                tempCollider = mapObjectTr.GetChild(childIndex + 3).GetComponent<BoxCollider>();
+                SetColliderProperties(ref tempCollider, viewPosition);
+                mapObjectTr.GetChild(childIndex + 3).GetComponent<BoxCollider>().size = tempCollider.size; //수정 사항 반영
+                mapObjectTr.GetChild(childIndex + 3).GetComponent<BoxCollider>().center = tempCollider.center; //수정 사항 반영
             }
 
             //하단 방향 오브젝트는 상단을 제외한 나머지 시점에 대하여 추가 콜라이더에 대해 보정을 해준다.
             else if (mapObjectTr.tag == "DOWNWARDVIEWTRIGGER" && viewPosition != CamCtrl.ViewPosition.up)
             {
-                tempBollider = mapObjectTr.GetChild(childIndex + 3).GetComponent<BoxCollider>();
-                SetColliderProperties(ref tempBollider, viewPosition);
-                mapObjectTr.GetChild(childIndex + 3).GetComponent<BoxCollider>().size = tempBollider.size; //수정 사항 반영
-                mapObjectTr.GetChild(childIndex + 3).GetComponent<BoxCollider>().center = tempBollider.center; //수정 사항 반영
+                tempCollider = mapObjectTr.GetChild(childIndex + 3).GetComponent<BoxCollider>();
+                SetColliderProperties(ref tempCollider, viewPosition);
+                mapObjectTr.GetChild(childIndex + 3).GetComponent<BoxCollider>().size = tempCollider.size; //수정 사항 반영
+                mapObjectTr.GetChild(childIndex + 3).GetComponent<BoxCollider>().center = tempCollider.center; //수정 사항 반영
             }
         }
 
@@ -196,32 +196,32 @@ public class FragileBlockProperties : MonoBehaviour
             if (viewPosition == CamCtrl.ViewPosition.front || viewPosition == CamCtrl.ViewPosition.back)
             {
                 //z축 LINE 하단 콜라이더(기본값 0, -45, 25 // hidden 0, -25, -25)
-                tempBollider = mapObjectTr.GetChild(4).GetChild(0).GetComponent<BoxCollider>();
-                SetSpineColliderProperties(ref tempBollider, viewPosition);
-                mapObjectTr.GetChild(4).GetChild(0).GetComponent<BoxCollider>().size = tempBollider.size; //수정 사항 반영
-                mapObjectTr.GetChild(4).GetChild(0).GetComponent<BoxCollider>().center = tempBollider.center; //수정 사항 반영
+                tempCollider = mapObjectTr.GetChild(4).GetChild(0).GetComponent<BoxCollider>();
+                SetSpineColliderProperties(ref tempCollider, viewPosition);
+                mapObjectTr.GetChild(4).GetChild(0).GetComponent<BoxCollider>().size = tempCollider.size; //수정 사항 반영
+                mapObjectTr.GetChild(4).GetChild(0).GetComponent<BoxCollider>().center = tempCollider.center; //수정 사항 반영
 
                 //z축 LINE 상단 콜라이더(기본값 0, 45, 25 // hidden 0, -25, 25)
-                tempBollider = mapObjectTr.GetChild(4).GetChild(1).GetComponent<BoxCollider>();
-                SetSpineColliderProperties(ref tempBollider, viewPosition);
-                mapObjectTr.GetChild(4).GetChild(1).GetComponent<BoxCollider>().size = tempBollider.size; //수정 사항 반영
-                mapObjectTr.GetChild(4).GetChild(1).GetComponent<BoxCollider>().center = tempBollider.center; //수정 사항 반영
+                tempCollider = mapObjectTr.GetChild(4).GetChild(1).GetComponent<BoxCollider>();
+                SetSpineColliderProperties(ref tempCollider, viewPosition);
+                mapObjectTr.GetChild(4).GetChild(1).GetComponent<BoxCollider>().size = tempCollider.size; //수정 사항 반영
+                mapObjectTr.GetChild(4).GetChild(1).GetComponent<BoxCollider>().center = tempCollider.center; //수정 사항 반영
             }
 
             //좌, 우 시점일 때 x 축 LINE 콜라이더와 수직인 면이 트리거되어야 하므로 x축 LINE 콜라이더 두 개 추가 활성화
             else if (viewPosition == CamCtrl.ViewPosition.left || viewPosition == CamCtrl.ViewPosition.right)
             {
                 //x축 LINE 좌측 콜라이더(기본값 -45, 0, 25 / hdden -25, 0, -25)
-                tempBollider = mapObjectTr.GetChild(3).GetChild(0).GetComponent<BoxCollider>();
-                SetSpineColliderProperties(ref tempBollider, viewPosition);
-                mapObjectTr.GetChild(3).GetChild(0).GetComponent<BoxCollider>().size = tempBollider.size; //수정 사항 반영
-                mapObjectTr.GetChild(3).GetChild(0).GetComponent<BoxCollider>().center = tempBollider.center; //수정 사항 반영
+                tempCollider = mapObjectTr.GetChild(3).GetChild(0).GetComponent<BoxCollider>();
+                SetSpineColliderProperties(ref tempCollider, viewPosition);
+                mapObjectTr.GetChild(3).GetChild(0).GetComponent<BoxCollider>().size = tempCollider.size; //수정 사항 반영
+                mapObjectTr.GetChild(3).GetChild(0).GetComponent<BoxCollider>().center = tempCollider.center; //수정 사항 반영
 
                 //x축 LINE 우측 콜라이더(기본값 45, 0, 25 / hdden -25, 0, 25)
-                tempBollider = mapObjectTr.GetChild(3).GetChild(1).GetComponent<BoxCollider>();
-                SetSpineColliderProperties(ref tempBollider, viewPosition);
-                mapObjectTr.GetChild(3).GetChild(1).GetComponent<BoxCollider>().size = tempBollider.size; //수정 사항 반영
-                mapObjectTr.GetChild(3).GetChild(1).GetComponent<BoxCollider>().center = tempBollider.center; //수정 사항 반영
+                tempCollider = mapObjectTr.GetChild(3).GetChild(1).GetComponent<BoxCollider>();
+                SetSpineColliderProperties(ref tempCollider, viewPosition);
+                mapObjectTr.GetChild(3).GetChild(1).GetComponent<BoxCollider>().size = tempCollider.size; //수정 사항 반영
+                mapObjectTr.GetChild(3).GetChild(1).GetComponent<BoxCollider>().center = tempCollider.center; //수정 사항 반영
             }
 
             //SPINE에 대하여 시점에 따른 숨겨진 콜라이더를 추가로 보정해준다.
