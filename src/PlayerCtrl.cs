@@ -92,8 +92,8 @@ public class PlayerCtrl : MonoBehaviour
             velocity.y = 0;
         }
 
-        // Under AntiGravity the ground is the "above" side. isGrounded is set true only here and
-        // set false only by a jump.
+        // Under AntiGravity the ground is the "above" side. isGrounded is set true here and by
+        // JumpCollider, and set false only by a jump.
         if (CamCtrl.AntiGravity ? controller.collisions.above : controller.collisions.below) // 플레이어가 땅에 있다면
         {
             isGrounded = true;
@@ -251,7 +251,7 @@ public class PlayerCtrl : MonoBehaviour
                 isGrounded = false;
                 continuousJumpKey = true;
 
-                // Only the joystick's down flag is consumed here, and only when a jump actually
+                // Only the jump button's down flag is consumed here, and only when a jump actually
                 // starts.
                 if (joyButton.buttonDown)
                 {

@@ -42,7 +42,8 @@ namespace UnityEngine.SceneManagement
 
         /// <summary>
         /// Removes every object of the old scene, builds the new one and calls Awake on its
-        /// scripts in the order they were created. Asked during a frame, it loads at the frame's end.
+        /// scripts by execution order, then in the order created. Asked during a frame, it loads at
+        /// the frame's end.
         /// </summary>
         public static void LoadScene(int sceneBuildIndex) => Engine.LoadScene(sceneBuildIndex);
     }
