@@ -60,7 +60,6 @@ namespace UnityEngine
         public readonly Collider collider;
         public Collision(Collider collider) { this.collider = collider; }
         public Transform transform => collider.transform;
-        public GameObject gameObject => collider.gameObject;
     }
 
     public static class Physics
